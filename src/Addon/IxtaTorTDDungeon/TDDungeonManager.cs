@@ -1031,7 +1031,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             // 表示場所を捜して置く
             foreach (var s in TDDManagerCommon.RPGMakerMenuWindows)
             {
-                inputWindow = GameObject.Find(s + TDDManagerCommon.RPGMakerMenuIcons);
+                inputWindow = GameObject.Find(s + TDDManagerCommon.RPGMakerMenuCanvas + TDDManagerCommon.RPGMakerMenuIcons);
                 if (inputWindow)
                     break; ;
             }
@@ -1319,7 +1319,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             // the window's earlier icons. Those icons draw on top and take taps first.
             foreach (var s in TDDManagerCommon.RPGMakerMenuWindows)
             {
-                var inputWindow = GameObject.Find(s + TDDManagerCommon.RPGMakerMenuIcons);
+                var inputWindow = GameObject.Find(s + TDDManagerCommon.RPGMakerMenuCanvas + TDDManagerCommon.RPGMakerMenuIcons);
                 if (inputWindow != null)
                 {
                     var tParent = inputWindow.transform;
