@@ -19,7 +19,7 @@ namespace RPGMaker.Codebase.CoreSystem.Helper.SO
         /// <returns></returns>
         public bool isEquals(MapSO mapSO)
         {
-            return false;
+            return this.dataModel.isEqual(mapSO.dataModel);
         }
     }
 }
