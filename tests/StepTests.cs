@@ -14,7 +14,7 @@ namespace Tests
     {
         private static RuntimeActorDataModel AddActor(int hp)
         {
-            var actor = new RuntimeActorDataModel { actorId = "a" + hp, hp = hp };
+            var actor = new RuntimeActorDataModel { hp = hp };
             DataManager.Self().GetRuntimeSaveDataModel().runtimeActorDataModels.Add(actor);
             return actor;
         }

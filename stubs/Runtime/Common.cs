@@ -120,11 +120,6 @@ namespace RPGMaker.Codebase.Runtime.Common
             Pressed[key] = Time.frameCount;
         }
 
-        public static void Release(HandleType key)
-        {
-            Pressed.Remove(key);
-        }
-
         public static void ReleaseAll()
         {
             Pressed.Clear();

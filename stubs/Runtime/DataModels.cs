@@ -247,7 +247,6 @@ namespace RPGMaker.Codebase.CoreSystem.Knowledge.DataModel.Runtime
 
     public class RuntimeActorDataModel
     {
-        public string actorId;
         public int hp;
         public int mp;
         public ParamPlus paramPlus = new ParamPlus();
