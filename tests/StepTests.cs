@@ -29,13 +29,17 @@ namespace Tests
         [Fact]
         public void A_step_counts_hurts_on_a_damage_floor_and_fires_touch_events()
         {
-            Start(Corridor + "damage 2 1 Fix 10\nevent trap 2 1 trap touch below\n");
+            Start(Corridor + "damage 2 1 Fix 10\nevent trap 2 1 trap touch below\nevent sign 3 1 sign below\n");
             var actor = AddActor(100);
             Step();
             Assert.Equal(1, DataManager.Self().GetRuntimeSaveDataModel().runtimePartyDataModel.steps);
             Assert.Equal(90, actor.hp);
             Assert.Equal("Damage_Flash", HudDistributor.Instance.NowHudHandler().Flashes.Single().name);
             Assert.Equal(new[] { "trap" }, MapEventExecutionController.Instance.StartedEventIds);
+
+            MapEventExecutionController.Instance.EndEvent();
+            Step();
+            Assert.Equal(new[] { "trap", "sign" }, MapEventExecutionController.Instance.StartedEventIds);
         }
 
         [Fact]

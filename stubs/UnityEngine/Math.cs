@@ -138,6 +138,7 @@ namespace UnityEngine
                 double ex = Math.Asin(sinX), ey, ez;
                 if (Math.Abs(sinX) > 0.99999)
                 {
+                    ex = Math.Sign(sinX) * Math.PI / 2;
                     ey = Math.Atan2(-2.0 * (x * z - w * y), 1.0 - 2.0 * (y * y + z * z));
                     ez = 0;
                 }
@@ -152,7 +153,7 @@ namespace UnityEngine
 
         private static float Degrees(double radians)
         {
-            var degrees = Math.Round(radians * 180.0 / Math.PI, 4) % 360.0;
+            var degrees = Math.Round(radians * 180.0 / Math.PI, 4) % 360.0 + 0.0;
             return (float)(degrees < 0 ? degrees + 360.0 : degrees);
         }
 
