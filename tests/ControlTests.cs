@@ -30,6 +30,30 @@ namespace Tests
         }
 
         [Fact]
+        public void The_camera_and_keys_follow_a_facing_changed_outside_the_view()
+        {
+            var manager = Start(Corridor);
+            // An event's command turns the player, and Up is pressed in the same frame.
+            Player.ChangeCharacterDirection(CharacterMoveDirectionEnum.Down);
+            TDDungeonManager.TryToMoveUpCharacterCovered3DD();
+            Seconds(0.3f);
+            Assert.Equal(-2, Player.y_now);
+            Assert.Equal(CharacterMoveDirectionEnum.Down, Player.GetCurrentDirection());
+
+            // The map's own keys walk the player up while the view is off.
+            Addon.ProcessSwitch(false);
+            Seconds(0.05f);
+            TDDungeonManager.TryToMoveUpCharacterCovered3DD();
+            Seconds(0.3f);
+            Addon.ProcessSwitch(true);
+            Seconds(0.05f);
+            Assert.True(SameRotation(Quaternion.Euler(270, -90, 90), manager.DungeonCamaraObject.transform.rotation));
+            TDDungeonManager.TryToMoveUpCharacterCovered3DD();
+            Seconds(0.3f);
+            Assert.Equal(CharacterMoveDirectionEnum.Up, Player.GetCurrentDirection());
+        }
+
+        [Fact]
         public void Stepping_forward_moves_one_tile_and_saves_the_destination()
         {
             var manager = Start(Corridor);

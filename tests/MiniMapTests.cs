@@ -68,6 +68,9 @@ namespace Tests
 
                 Addon.SetMiniMapSetting(2, 2, 0.5, -10, 10, 1, 0, 1, 0, 1, 0);
                 Assert.Equal(new Vector2(80, 80), miniMap.sizeDelta);
+                // At half scale the player's cell (1, 1) stays under the arrow: 16 px a cell.
+                Seconds(0.02f);
+                Assert.Equal(new Vector3(-24, 24, 0), ((RectTransform)miniMap.Find("Wall")).anchoredPosition3D);
                 Addon.SwitchDisplayMiniMap(false);
                 Assert.False(miniMap.gameObject.activeSelf);
             }

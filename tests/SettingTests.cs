@@ -24,6 +24,13 @@ namespace Tests
             Assert.True(manager.DungeonCamaraObject.activeSelf);
             Assert.True(manager.MiniMap.gameObject.activeSelf);
             Assert.Equal("1", Variables[59]);
+
+            // Turning on again brings a player who left a looping map back inside it.
+            Start("id loop\nloop LoopBoth\nrow ...\nrow ...\nplayer 0 0 Right\n");
+            Addon.ProcessSwitch(false);
+            Player.SetToPositionOnTile(new Vector2(-3, 2));
+            Addon.ProcessSwitch(true);
+            Assert.Equal(new Vector2(0, 0), Player.GetCurrentPositionOnTile());
         }
 
         [Fact]

@@ -55,6 +55,7 @@ namespace Tests
             Step();
             Assert.Equal(275, actor.hp);
             Assert.Equal(50, unhurt.hp);
+            Assert.Equal("Damage_Flash", HudDistributor.Instance.NowHudHandler().Flashes.Single().name);
 
             actor.hp = 5;
             unhurt.hp = 0;
@@ -64,18 +65,22 @@ namespace Tests
         }
 
         [Fact]
-        public void A_state_changes_hp_every_n_steps_and_wears_off()
+        public void Each_state_counts_every_step_changes_hp_every_n_steps_and_wears_off()
         {
             Start("id long\nrow .....\nplayer 0 0 Right\n");
             var actor = AddActor(100);
+            // Held before poison but listed after it in the state table; it wears off on the first step.
+            actor.states.Add(new RuntimeActorDataModel.State { id = "sleep" });
             actor.states.Add(new RuntimeActorDataModel.State { id = "poison" });
             DataManager.Self().GetStateDataModels().Add(new StateDataModel
             {
                 id = "poison", stateOn = 1, stepGeneration = 1, occurrenceFrequencyStep = 2, removeByWalking = 1, stepsToRemove = 3,
                 traits = { new TraitCommonDataModel { categoryId = 2, traitsId = 1, effectId = 0, value = -7 } }
             });
+            DataManager.Self().GetStateDataModels().Add(new StateDataModel { id = "sleep", stateOn = 1, removeByWalking = 1, stepsToRemove = 1 });
             Step();
             Assert.Equal(100, actor.hp);
+            Assert.Equal(1, Assert.Single(actor.states).walkingCount);
             Step();
             Assert.Equal(93, actor.hp);
             Assert.Equal(224, EventCommandChainLauncher.Launched.Single().eventCommands.Single().code);

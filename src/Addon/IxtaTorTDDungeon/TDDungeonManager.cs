@@ -496,15 +496,15 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             var y = (int)MapManager.OperatingCharacter.y_now;
 
             int setX;
-            // Wraps x into 0 to width - 1. With width 20, x 23 becomes 3 and x -3 becomes 20 - 3 =
-            // 17.
+            // Wraps x into 0 to width - 1. With width 20, x 23 becomes 3, x -3 becomes 20 - 3 =
+            // 17 and x -20 becomes 0.
             if (x >= width)
             {
                 setX = x % width;
             }
             else if (x < 0)
             {
-                setX = (int)width - (Math.Abs(x) % width);
+                setX = ((int)width - (Math.Abs(x) % width)) % width;
             }
             else
             {
@@ -513,15 +513,15 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
 
             int setY;
             // Rows run downward as negative y, so y is flipped before wrapping and flipped back
-            // after. With height 15, y -17 becomes -2, and y 2 above the top becomes -(15 - 2) =
-            // -13.
+            // after. With height 15, y -17 becomes -2, y 2 above the top becomes -(15 - 2) =
+            // -13, and y 15 becomes 0.
             if (y * -1 >= height)
             {
                 setY = y * -1 % height * -1;
             }
             else if (y * -1 < 0)
             {
-                setY = ((int)height - (Math.Abs(y) % height)) * -1;
+                setY = ((int)height - (Math.Abs(y) % height)) % height * -1;
             }
             else
             {
@@ -940,25 +940,25 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                     // This runs every frame while the minimap shows. UpdateToExplore rebuilds the
                     // mask and the stored string only when a cell actually turns explored.
                     UpdateToExplore();
-                    // The layers have a top-left pivot on a centred anchor. Shifting them by -32
-                    // per tile plus half a tile puts the centre of the player's tile at the
-                    // minimap centre. x_now 3 gives -3 * 32 - 16 = -112, and tile 3 spans 96 to
-                    // 128. y_now -2 gives 64 + 16 = 80, and row 2 spans 64 to 96 down from the
-                    // top.
+                    // The layers have a top-left pivot on a centred anchor. Shifting them by one
+                    // scaled cell (32 px times the scale) per tile plus half a cell puts the
+                    // centre of the player's tile at the minimap centre. At scale 1, x_now 3
+                    // gives -3 * 32 - 16 = -112, and tile 3 spans 96 to 128. y_now -2 gives
+                    // 64 + 16 = 80, and row 2 spans 64 to 96 down from the top.
                     MiniMapUnexploredMask.anchoredPosition3D = new Vector3(
-                            (MapManager.OperatingCharacter.x_now * -32 * 1) - 16,
-                            (MapManager.OperatingCharacter.y_now * -32 * 1) + 16,
+                            (MapManager.OperatingCharacter.x_now * -32 * miniMapScaleWidth) - 16 * miniMapScaleWidth,
+                            (MapManager.OperatingCharacter.y_now * -32 * miniMapScaleHeight) + 16 * miniMapScaleHeight,
                             0);
                 }
 
                 // マップ上の位置を合わせる
                 MiniMapWall.anchoredPosition3D = new Vector3(
-                            (MapManager.OperatingCharacter.x_now * -32 * 1) - 16,
-                            (MapManager.OperatingCharacter.y_now * -32 * 1) + 16,
+                            (MapManager.OperatingCharacter.x_now * -32 * miniMapScaleWidth) - 16 * miniMapScaleWidth,
+                            (MapManager.OperatingCharacter.y_now * -32 * miniMapScaleHeight) + 16 * miniMapScaleHeight,
                             0);
                 MiniMapEvent.anchoredPosition3D = new Vector3(
-                            (MapManager.OperatingCharacter.x_now * -32 * 1) - 16,
-                            (MapManager.OperatingCharacter.y_now * -32 * 1) + 16,
+                            (MapManager.OperatingCharacter.x_now * -32 * miniMapScaleWidth) - 16 * miniMapScaleWidth,
+                            (MapManager.OperatingCharacter.y_now * -32 * miniMapScaleHeight) + 16 * miniMapScaleHeight,
                             0);
 
                 // 矢印の方向
@@ -2007,8 +2007,10 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 return;
             }
 
+            // With no turn under way, the camera and the next key follow the player's own facing.
             if (_actorNowDirection == _actorNextDirection)
             {
+                _actorNowDirection = _actorNextDirection = MapManager.OperatingCharacter.GetCurrentDirection();
                 return;
             }
 
@@ -2363,7 +2365,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 return;
             }
 
-            _actorNowDirection = MapManager.OperatingCharacter.GetCurrentDirection();
+            _actorNowDirection = _actorNextDirection = MapManager.OperatingCharacter.GetCurrentDirection();
 
             TryToMoveCharacter(_actorNowDirection);
         }
@@ -2937,9 +2939,9 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 var count = 0;
                 for (var i = 0; i < gameParty.Actors.Count; i++)
                 {
-                    // An actor counts as unhurt when its HP is 1 or its Fdr truncates to 0. The
-                    // flash plays unless every actor counts.
-                    if (gameParty.Actors[i].Hp == 1 || (int)gameParty.Actors[i].Fdr == 0)
+                    // An actor counts as unhurt when its HP is 1 or its Fdr is 0. The flash plays
+                    // unless every actor counts.
+                    if (gameParty.Actors[i].Hp == 1 || gameParty.Actors[i].Fdr == 0)
                     {
                         count++;
                     }
@@ -3178,10 +3180,11 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         {
             var actorData = DataManager.Self().GetRuntimeSaveDataModel().runtimeActorDataModels;
             var stateData = DataManager.Self().GetStateDataModels();
-            // Every step counts toward each state the actors hold.
+            // Every step counts once toward each state the actors hold. The states are walked from
+            // the end, so one that StateBegin removes leaves the rest unskipped.
             for (var i = 0; i < actorData.Count; i++)
             {
-                for (var j = 0; j < actorData[i].states.Count; j++)
+                for (var j = actorData[i].states.Count - 1; j >= 0; j--)
                 {
                     for (var k = 0; k < stateData.Count; k++)
                     {
@@ -3189,6 +3192,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                         {
                             var tempData = StateBegin(actorData[i], j, stateData[k]);
                             actorData[i] = tempData;
+                            break;
                         }
                     }
                 }
