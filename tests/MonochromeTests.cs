@@ -1,3 +1,4 @@
+using System.Reflection;
 using RPGMaker.Codebase.Addon;
 using RPGMaker.Codebase.Runtime;
 using RPGMaker.Codebase.Runtime.Battle;
@@ -17,19 +18,21 @@ namespace Tests
         }
 
         [Fact]
-        public void The_fade_reaches_gray_and_back()
+        public void The_fade_reaches_gray_and_back_on_the_blitted_material()
         {
             var effect = AddToMainCamera();
+            // The material that the camera's image is blitted with, as each frame hands it the amount.
+            var material = (Material)typeof(GrayscaleEffect).GetField("material", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(effect);
             var monochrome = new MonochromeAddon();
             monochrome.EnableMonochrome();
-            EngineStandIn.RunSeconds(0.2f);
-            Assert.InRange(effect.grayscaleAmount, 0.1f, 0.9f);
-            EngineStandIn.RunSeconds(0.4f);
-            Assert.Equal(1f, effect.grayscaleAmount);
+            EngineStandIn.RunSeconds(0.25f);
+            Assert.Equal(0.5f, material.GetFloat("_Amount"), 0.05f);
+            EngineStandIn.RunSeconds(0.3f);
+            Assert.Equal(1f, material.GetFloat("_Amount"));
 
             monochrome.DisableMonochrome();
             EngineStandIn.RunSeconds(0.6f);
-            Assert.Equal(0f, effect.grayscaleAmount);
+            Assert.Equal(0f, material.GetFloat("_Amount"));
         }
 
         [Fact]

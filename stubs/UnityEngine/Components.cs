@@ -167,6 +167,11 @@ namespace UnityEngine
         {
             floats[name] = value;
         }
+
+        public float GetFloat(string name)
+        {
+            return floats.TryGetValue(name, out var value) ? value : 0f;
+        }
     }
 
     public static class Graphics
