@@ -215,6 +215,9 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         /// <summary> 読みこんでいるマップID </summary> 
         private string dungeonMapID;
 
+        /// <summary> The cube that stands in for every missing tile prefab, made once </summary>
+        private GameObject dungeonTemplateCube;
+
         /// <summary> ゲーム開始時のマップ情報を保存する配列 </summary> 
         private Dictionary<string, string> MapEventMemos;
 
@@ -1295,13 +1298,18 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         private GameObject LoadDungeonObject(string groupName, string prefabName)
         {
             // The prefab is looked up by tile group under the add-on's Resource folder. When it is
-            // missing, a cube scaled to one dungeon cell is created in the scene and used as the
-            // template.
+            // missing, a cube scaled to one dungeon cell is the template. It is created in the
+            // scene once and shared, so rebuilds add no objects.
             var returnValue = AssetDatabaseWrapper.LoadAssetAtPath<GameObject>(
                 "Assets/RPGMaker/Codebase/Add-ons/ixtaTorTDDungeon/Resource/" + groupName + "/" + prefabName + ".prefab");
             if (returnValue == null)
             {
-                returnValue = GameObject.CreatePrimitive(PrimitiveType.Cube);
+                if (dungeonTemplateCube == null)
+                {
+                    dungeonTemplateCube = GameObject.CreatePrimitive(PrimitiveType.Cube);
+                }
+
+                returnValue = dungeonTemplateCube;
                 returnValue.transform.position = new Vector3(0, 0, 0);
                 returnValue.transform.localScale = new Vector3(dungeonBaseObjectSize, dungeonBaseObjectSize, dungeonBaseObjectSize);
             }
