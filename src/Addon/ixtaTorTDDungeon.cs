@@ -238,7 +238,7 @@ namespace RPGMaker.Codebase.Addon
             Script.DungeonField.transform.parent = Obj.transform;
             Script.DungeonEvent.transform.parent = Obj.transform;
             // デフォルト データ割り当て：2023/8/7
-            Script.AudioClipFootStep = AssetDatabaseWrapper.LoadAssetAtPath<AudioClip>(TDDManagerCommon.ResourcesDirectory + "FootStep/00.ogg");
+            Script.AudioClipFootStep = AssetDatabaseWrapper.LoadAssetAtPath<AudioClip>(TDDManagerCommon.ResourcesDirectory + "FootStep/" + TDDManagerCommon.DefultFootStepSoundFileName + ".ogg");
             // TD操作の暫定設定：2023/8/1
             Script.SetInitValue(isDecisionButton, isMappingFunction, variableIndexToStart, variableRangeToUse, variableInfoIndex, isTDFromStartup);
 

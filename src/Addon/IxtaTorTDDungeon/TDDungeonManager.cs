@@ -870,7 +870,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 // dungeonCameraBaseRotationY is applied afterwards as an extra rotation about the
                 // object's own X axis.
                 DungeonCamaraObject.transform.eulerAngles = new Vector3(
-                    dungeonCameraRotationX, -90, 90);
+                    dungeonCameraRotationX, TDDManagerCommon.DefultCameraRotationY, TDDManagerCommon.DefultCameraRotationZ);
 
                 if (dungeonCameraBaseRotationY != 0)
                 {
@@ -949,19 +949,25 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                     // gives -3 * 32 - 16 = -112, and tile 3 spans 96 to 128. y_now -2 gives
                     // 64 + 16 = 80, and row 2 spans 64 to 96 down from the top.
                     MiniMapUnexploredMask.anchoredPosition3D = new Vector3(
-                            (MapManager.OperatingCharacter.x_now * -32 * miniMapScaleWidth) - 16 * miniMapScaleWidth,
-                            (MapManager.OperatingCharacter.y_now * -32 * miniMapScaleHeight) + 16 * miniMapScaleHeight,
+                            (MapManager.OperatingCharacter.x_now * -TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth)
+                            - TDDManagerCommon.MiniMapChipWidth / 2 * miniMapScaleWidth,
+                            (MapManager.OperatingCharacter.y_now * -TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight)
+                            + TDDManagerCommon.MiniMapChipHeight / 2 * miniMapScaleHeight,
                             0);
                 }
 
                 // マップ上の位置を合わせる
                 MiniMapWall.anchoredPosition3D = new Vector3(
-                            (MapManager.OperatingCharacter.x_now * -32 * miniMapScaleWidth) - 16 * miniMapScaleWidth,
-                            (MapManager.OperatingCharacter.y_now * -32 * miniMapScaleHeight) + 16 * miniMapScaleHeight,
+                            (MapManager.OperatingCharacter.x_now * -TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth)
+                            - TDDManagerCommon.MiniMapChipWidth / 2 * miniMapScaleWidth,
+                            (MapManager.OperatingCharacter.y_now * -TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight)
+                            + TDDManagerCommon.MiniMapChipHeight / 2 * miniMapScaleHeight,
                             0);
                 MiniMapEvent.anchoredPosition3D = new Vector3(
-                            (MapManager.OperatingCharacter.x_now * -32 * miniMapScaleWidth) - 16 * miniMapScaleWidth,
-                            (MapManager.OperatingCharacter.y_now * -32 * miniMapScaleHeight) + 16 * miniMapScaleHeight,
+                            (MapManager.OperatingCharacter.x_now * -TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth)
+                            - TDDManagerCommon.MiniMapChipWidth / 2 * miniMapScaleWidth,
+                            (MapManager.OperatingCharacter.y_now * -TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight)
+                            + TDDManagerCommon.MiniMapChipHeight / 2 * miniMapScaleHeight,
                             0);
 
                 // 矢印の方向
@@ -1003,7 +1009,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         {
             if (isFunction)
             {
-                // GetPixels needs a readable texture. The sheet must be at least 2 * 32 * 24 =
+                // GetPixels needs a readable texture. The sheet must be at least 48 chips of 32 =
                 // 1536 pixels wide and one 32-pixel chip tall. Chip 0 is the arrow and chip 1 the
                 // wall and unexplored mask. Event chips run from chip 18 to 18 + 29 = 47, which
                 // ends exactly at 48 * 32 = 1536.
@@ -1011,9 +1017,9 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                     isFunction = false;
                 else if (MiniMapTexture.isReadable == false)
                     isFunction = false;
-                else if (MiniMapTexture.width < (2 * 32 * 24))
+                else if (MiniMapTexture.width < (TDDManagerCommon.MiniMapChipTypes * TDDManagerCommon.MiniMapChipWidth))
                     isFunction = false;
-                else if (MiniMapTexture.height < (1 * 32))
+                else if (MiniMapTexture.height < TDDManagerCommon.MiniMapChipHeight)
                     isFunction = false;
             }
 
@@ -1301,7 +1307,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             // missing, a cube scaled to one dungeon cell is the template. It is created in the
             // scene once and shared, so rebuilds add no objects.
             var returnValue = AssetDatabaseWrapper.LoadAssetAtPath<GameObject>(
-                "Assets/RPGMaker/Codebase/Add-ons/ixtaTorTDDungeon/Resource/" + groupName + "/" + prefabName + ".prefab");
+                TDDManagerCommon.ResourcesDirectory + groupName + "/" + prefabName + ".prefab");
             if (returnValue == null)
             {
                 if (dungeonTemplateCube == null)
@@ -1394,20 +1400,20 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         /// <summary>
         /// ミニマップを読み込み
         /// </summary>
-        public void LoadMiniMapFile(string fileName = "00")
+        public void LoadMiniMapFile(string fileName = TDDManagerCommon.DefultMiniMapFileName)
         {
             // A missing or unusable sheet switches the feature off. A valid sheet does not switch
             // it back on.
             MiniMapTexture = AssetDatabaseWrapper.LoadAssetAtPath<Texture2D>(
-                "Assets/RPGMaker/Codebase/Add-ons/ixtaTorTDDungeon/Resource/MiniMap/" + fileName + ".png");
+                TDDManagerCommon.ResourcesDirectory + "MiniMap/" + fileName + ".png");
             // 実装できるように他に必要なファイルに関して
             if (MiniMapTexture == null)
                 isFunctinMiniMap = false;
             else if (MiniMapTexture.isReadable == false)
                 isFunctinMiniMap = false;
-            else if (MiniMapTexture.width < (2 * 32 * 24))
+            else if (MiniMapTexture.width < (TDDManagerCommon.MiniMapChipTypes * TDDManagerCommon.MiniMapChipWidth))
                 isFunctinMiniMap = false;
-            else if (MiniMapTexture.height < (1 * 32))
+            else if (MiniMapTexture.height < TDDManagerCommon.MiniMapChipHeight)
                 isFunctinMiniMap = false;
         }
 
@@ -1487,9 +1493,9 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             {
                 // Copies chip 0, the bottom-left 32 by 32 block, as the arrow. An unreadable sheet
                 // throws in GetPixels and leaves the arrow untextured.
-                var arrow = new Texture2D(32, 32);
-                var pixelColors = MiniMapTexture.GetPixels(0, 0, 32, 32);
-                arrow.SetPixels(0, 0, 32, 32, pixelColors);
+                var arrow = new Texture2D(TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight);
+                var pixelColors = MiniMapTexture.GetPixels(0, 0, TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight);
+                arrow.SetPixels(0, 0, TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight, pixelColors);
                 arrow.Apply();
                 playerRawImage.texture = arrow;
             }
@@ -1511,7 +1517,8 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             // With the defaults the minimap is 9 * 32 * 1.0 = 288 pixels square. Anchor and pivot
             // X of 1, with Y left at 0, pin it to the bottom-right, and position (-32, 32) keeps
             // it 32 pixels in from both edges.
-            MiniMap.sizeDelta = new Vector2(miniMapWidth * 32 * miniMapScaleWidth, miniMapHeight * 32 * miniMapScaleHeight);
+            MiniMap.sizeDelta = new Vector2(miniMapWidth * TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth,
+                miniMapHeight * TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight);
             MiniMap.localScale = new Vector3(1, 1, 1);
             MiniMap.anchorMin = new Vector2(miniMapAnchorMinX, miniMapAnchorMinY);
             MiniMap.anchorMax = new Vector2(miniMapAnchorMaxX, miniMapAnchorMaxY);
@@ -1533,7 +1540,8 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             }
 
             // The arrow is one chip in size, scaled like the map.
-            MiniMapArrow.sizeDelta = new Vector2(32 * miniMapScaleWidth, 32 * miniMapScaleHeight);
+            MiniMapArrow.sizeDelta = new Vector2(TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth,
+                TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight);
         }
 
         /// <summary>
@@ -2442,7 +2450,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
 
                 // Texture2D rows start at the bottom, so map row j is written at y = (height - 1 -
                 // j) * 32. On a 15-row map, row 0 lands at 448.
-                var wallTexture = new Texture2D(dungeonWidth * 32, dungeonHeight * 32);
+                var wallTexture = new Texture2D(dungeonWidth * TDDManagerCommon.MiniMapChipWidth, dungeonHeight * TDDManagerCommon.MiniMapChipHeight);
                 for (var j = 0; j < dungeonHeight; j++)
                 {
                     for (var i = 0; i < dungeonWidth; i++)
@@ -2451,14 +2459,18 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                         var isWall = wallArray[j][i] == DungeonTileEnum.Wall || eventArray[j][i] == DungeonTileEnum.Wall;
                         // Walls, including Wall events, use chip 1. Floors pick a chip from the
                         // surrounding walls.
-                        var chipIndex = isWall ? 1 : GetFloorChipByArray(i, j, true);
-                        var pixelColors = MiniMapTexture.GetPixels(chipIndex * 32, 0, 32, 32);
-                        wallTexture.SetPixels(i * 32, (dungeonHeight - 1) * 32 - j * 32, 32, 32, pixelColors);
+                        var chipIndex = isWall ? TDDManagerCommon.MiniMapChipKeyWall : GetFloorChipByArray(i, j, true);
+                        var pixelColors = MiniMapTexture.GetPixels(chipIndex * TDDManagerCommon.MiniMapChipWidth, 0,
+                            TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight);
+                        wallTexture.SetPixels(i * TDDManagerCommon.MiniMapChipWidth,
+                            (dungeonHeight - 1) * TDDManagerCommon.MiniMapChipHeight - j * TDDManagerCommon.MiniMapChipHeight,
+                            TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight, pixelColors);
                     }
                 }
 
                 wallTexture.Apply();
-                MiniMapWall.sizeDelta = new Vector2(dungeonWidth * 32 * miniMapScaleWidth, dungeonHeight * 32 * miniMapScaleHeight);
+                MiniMapWall.sizeDelta = new Vector2(dungeonWidth * TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth,
+                    dungeonHeight * TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight);
                 MiniMapWallRawImage.texture = wallTexture;
             }
             catch (Exception)
@@ -2482,7 +2494,17 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             var isDownWall = y == dungeonHeight - 1 || IsWall(x, y + 1);
 
             // 左=1 上=2 右=4 下=8 の組み合わせに対応するチップ番号
-            byte[] floorChips = { 2, 3, 4, 7, 5, 8, 10, 13, 6, 9, 11, 14, 12, 16, 15, 17 };
+            byte[] floorChips =
+            {
+                TDDManagerCommon.MiniMapChipKeyFloorFFFF, TDDManagerCommon.MiniMapChipKeyFloorTFFF,
+                TDDManagerCommon.MiniMapChipKeyFloorFTFF, TDDManagerCommon.MiniMapChipKeyFloorTTFF,
+                TDDManagerCommon.MiniMapChipKeyFloorFFTF, TDDManagerCommon.MiniMapChipKeyFloorTFTF,
+                TDDManagerCommon.MiniMapChipKeyFloorFTTF, TDDManagerCommon.MiniMapChipKeyFloorTTTF,
+                TDDManagerCommon.MiniMapChipKeyFloorFFFT, TDDManagerCommon.MiniMapChipKeyFloorTFFT,
+                TDDManagerCommon.MiniMapChipKeyFloorFTFT, TDDManagerCommon.MiniMapChipKeyFloorTTFT,
+                TDDManagerCommon.MiniMapChipKeyFloorFFTT, TDDManagerCommon.MiniMapChipKeyFloorTFTT,
+                TDDManagerCommon.MiniMapChipKeyFloorFTTT, TDDManagerCommon.MiniMapChipKeyFloorTTTT
+            };
             // Bits are left 1, up 2, right 4, down 8. A cell with walls on its left and below
             // gives 1 | 8 = 9. The index is always 0 to 15, matching the 16 entries.
             var index = (isLeftWall ? 1 : 0) | (isUpWall ? 2 : 0) | (isRightWall ? 4 : 0) | (isDownWall ? 8 : 0);
@@ -2520,7 +2542,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 }
 
                 // 透明なチップ
-                var transparentColors = new Color[32 * 32];
+                var transparentColors = new Color[TDDManagerCommon.MiniMapChipWidth * TDDManagerCommon.MiniMapChipHeight];
                 for (var k = 0; k < transparentColors.Length; k++)
                 {
                     transparentColors[k] = new Color(0, 0, 0, 0);
@@ -2540,7 +2562,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                     DungeonTileEnum.Dark
                 };
 
-                var eventTexture = new Texture2D(dungeonWidth * 32, dungeonHeight * 32);
+                var eventTexture = new Texture2D(dungeonWidth * TDDManagerCommon.MiniMapChipWidth, dungeonHeight * TDDManagerCommon.MiniMapChipHeight);
                 for (var j = 0; j < dungeonHeight; j++)
                 {
                     for (var i = 0; i < dungeonWidth; i++)
@@ -2551,13 +2573,17 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                         var order = eventChipOrder.IndexOf(eventArray[j][i]);
                         var pixelColors = order < 0
                             ? transparentColors
-                            : MiniMapTexture.GetPixels((18 + order) * 32, 0, 32, 32);
-                        eventTexture.SetPixels(i * 32, (dungeonHeight - 1) * 32 - j * 32, 32, 32, pixelColors);
+                            : MiniMapTexture.GetPixels((TDDManagerCommon.MiniMapChipKeyDoor + order) * TDDManagerCommon.MiniMapChipWidth, 0,
+                                TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight);
+                        eventTexture.SetPixels(i * TDDManagerCommon.MiniMapChipWidth,
+                            (dungeonHeight - 1) * TDDManagerCommon.MiniMapChipHeight - j * TDDManagerCommon.MiniMapChipHeight,
+                            TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight, pixelColors);
                     }
                 }
 
                 eventTexture.Apply();
-                MiniMapEvent.sizeDelta = new Vector2(dungeonWidth * 32 * miniMapScaleWidth, dungeonHeight * 32 * miniMapScaleHeight);
+                MiniMapEvent.sizeDelta = new Vector2(dungeonWidth * TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth,
+                    dungeonHeight * TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight);
                 MiniMapEventRawImage.texture = eventTexture;
             }
             catch (Exception)
@@ -2701,15 +2727,16 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 }
 
                 // 探索済みは透明
-                var transparentColors = new Color[32 * 32];
+                var transparentColors = new Color[TDDManagerCommon.MiniMapChipWidth * TDDManagerCommon.MiniMapChipHeight];
                 for (var k = 0; k < transparentColors.Length; k++)
                 {
                     transparentColors[k] = new Color(0, 0, 0, 0);
                 }
 
                 // 未探索は壁のチップで隠す
-                var unexploredColors = MiniMapTexture.GetPixels(32, 0, 32, 32);
-                var maskTexture = new Texture2D(dungeonWidth * 32, dungeonHeight * 32);
+                var unexploredColors = MiniMapTexture.GetPixels(TDDManagerCommon.MiniMapChipKeyWall * TDDManagerCommon.MiniMapChipWidth, 0,
+                    TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight);
+                var maskTexture = new Texture2D(dungeonWidth * TDDManagerCommon.MiniMapChipWidth, dungeonHeight * TDDManagerCommon.MiniMapChipHeight);
                 for (var j = 0; j < dungeonHeight; j++)
                 {
                     for (var i = 0; i < dungeonWidth; i++)
@@ -2717,12 +2744,15 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                         // Unexplored cells are covered with the wall chip, chip 1. Explored cells
                         // stay transparent so the wall and event layers show through.
                         var pixelColors = automapingArray[j][i] == 0 ? unexploredColors : transparentColors;
-                        maskTexture.SetPixels(i * 32, (dungeonHeight - 1) * 32 - j * 32, 32, 32, pixelColors);
+                        maskTexture.SetPixels(i * TDDManagerCommon.MiniMapChipWidth,
+                            (dungeonHeight - 1) * TDDManagerCommon.MiniMapChipHeight - j * TDDManagerCommon.MiniMapChipHeight,
+                            TDDManagerCommon.MiniMapChipWidth, TDDManagerCommon.MiniMapChipHeight, pixelColors);
                     }
                 }
 
                 maskTexture.Apply();
-                MiniMapUnexploredMask.sizeDelta = new Vector2(dungeonWidth * 32 * miniMapScaleWidth, dungeonHeight * 32 * miniMapScaleHeight);
+                MiniMapUnexploredMask.sizeDelta = new Vector2(dungeonWidth * TDDManagerCommon.MiniMapChipWidth * miniMapScaleWidth,
+                    dungeonHeight * TDDManagerCommon.MiniMapChipHeight * miniMapScaleHeight);
                 MiniMapUnexploredMaskRawImage.texture = maskTexture;
             }
             catch (Exception)
@@ -3449,19 +3479,19 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             dungeonBaseObjectSize = 1.0f;
 
             // カメラの初期位置Ｚの設定（床からの高さ）
-            dungeonCameraBasePostionZ = 0.2f;
+            dungeonCameraBasePostionZ = TDDManagerCommon.DefultCameraPostionZ;
 
             // カメラの向きの設定（初期）
-            dungeonCameraRotationX = 90;
+            dungeonCameraRotationX = TDDManagerCommon.DefultCameraRotationX;
 
             // カメラの深さ（手前）
-            dungeonCameraDepthFront = 2;
+            dungeonCameraDepthFront = TDDManagerCommon.DefultCameraDepthFront;
 
             // カメラの深さ（裏）
-            dungeonCameraDepthBack = -2;
+            dungeonCameraDepthBack = TDDManagerCommon.DefultCameraDepthBack;
 
             // ライトの影響範囲
-            dungeonLightRange = 5;
+            dungeonLightRange = TDDManagerCommon.DefultLightRange;
 
 
             // 上は仮データを使用
@@ -3488,25 +3518,25 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             // ミニマップを表示するか
             isDisplayMiniMap = true;
             // ロードするミニマップの名前
-            MiniMapFileName = "00";
+            MiniMapFileName = TDDManagerCommon.DefultMiniMapFileName;
             // ミニマップファイル幅＋高さ
-            miniMapWidth = 9;
-            miniMapHeight = 9;
+            miniMapWidth = TDDManagerCommon.DefultMiniMapWidth;
+            miniMapHeight = TDDManagerCommon.DefultMiniMapHeight;
             // ミニマップポジション
-            miniMapPostionX = -32;
-            miniMapPostionY = 32;
+            miniMapPostionX = TDDManagerCommon.DefultMiniMapPostionX;
+            miniMapPostionY = TDDManagerCommon.DefultMiniMapPostionY;
             // ミニマップ大きさ
-            miniMapScaleWidth = 1.0f;
-            miniMapScaleHeight = 1.0f;
+            miniMapScaleWidth = TDDManagerCommon.DefultMiniMapScaleWidth;
+            miniMapScaleHeight = TDDManagerCommon.DefultMiniMapScaleHeight;
             // ミニマップキャンパスアンカー
-            miniMapAnchorMinX = 1;
-            miniMapAnchorMaxX = 1;
+            miniMapAnchorMinX = TDDManagerCommon.DefultMiniMapAnchorMinX;
+            miniMapAnchorMaxX = TDDManagerCommon.DefultMiniMapAnchorMaxX;
             // ミニマップキャンパスピボット
-            miniMapPivotX = 1;
+            miniMapPivotX = TDDManagerCommon.DefultMiniMapPivotX;
 
 
             // 足音系設定
-            IsFootStepSound = true;
+            IsFootStepSound = TDDManagerCommon.DefultIsFootStepSound;
         }
     }
 }
