@@ -495,8 +495,8 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         {
             var width = MapManager.CurrentMapDataModel.width;
             var height = MapManager.CurrentMapDataModel.height;
-            var x = (int)MapManager.OperatingCharacter.x_now;
-            var y = (int)MapManager.OperatingCharacter.y_now;
+            var x = MapManager.OperatingCharacter.x_now;
+            var y = MapManager.OperatingCharacter.y_now;
 
             int setX;
             // Wraps x into 0 to width - 1. With width 20, x 23 becomes 3, x -3 becomes 20 - 3 =
@@ -507,7 +507,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             }
             else if (x < 0)
             {
-                setX = ((int)width - (Math.Abs(x) % width)) % width;
+                setX = (width - (Math.Abs(x) % width)) % width;
             }
             else
             {
@@ -524,7 +524,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             }
             else if (y * -1 < 0)
             {
-                setY = ((int)height - (Math.Abs(y) % height)) % height * -1;
+                setY = (height - (Math.Abs(y) % height)) % height * -1;
             }
             else
             {
@@ -994,7 +994,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 {
                     return;
                 }
-                ;
+
                 MiniMapArrow.rotation = Quaternion.Euler(0, 0, rotationZ);
             }
             catch
@@ -1042,7 +1042,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             {
                 inputWindow = GameObject.Find(s + TDDManagerCommon.RPGMakerMenuCanvas + TDDManagerCommon.RPGMakerMenuIcons);
                 if (inputWindow)
-                    break; ;
+                    break;
             }
 
             // The minimap is attached once per icon window. An existing MiniMap is moved here
@@ -1392,7 +1392,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                         break;
                     }
 
-                    break; ;
+                    break;
                 }
             }
         }
@@ -2839,8 +2839,6 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
 
             var nextPosition = new Vector2Int(MapManager.OperatingCharacter.x_now, MapManager.OperatingCharacter.y_now) +
                                DirectionToVector2Int(directionEnum);
-            var isStaying = MapManager.OperatingCharacter.x_now == MapManager.OperatingCharacter.x_next &&
-                            MapManager.OperatingCharacter.y_now == MapManager.OperatingCharacter.y_next;
             // In pass-through mode events never block, and the step stops only if touching one
             // started an event or left the MAP state. Otherwise a non-through event ahead blocks
             // and is touched.
@@ -3228,8 +3226,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                     {
                         if (actorData[i].states[j].id == stateData[k].id)
                         {
-                            var tempData = StateBegin(actorData[i], j, stateData[k]);
-                            actorData[i] = tempData;
+                            actorData[i] = StateBegin(actorData[i], j, stateData[k]);
                             break;
                         }
                     }
@@ -3320,7 +3317,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                                         {
                                             var start = new EventCommandChainLauncher();
                                             const int code = 224;
-                                            var commandColor = new List<string> { ("255"), ("0"), ("0"), ("255"), ("255"), ("0") };
+                                            var commandColor = new List<string> { "255", "0", "0", "255", "255", "0" };
                                             var commandData = new EventDataModel.EventCommand(code, commandColor, new List<EventDataModel.EventCommandMoveRoute>(), 0);
                                             var chapterWindow = new EventDataModel("", 0, 0, new List<EventDataModel.EventCommand>
                                             {
