@@ -125,9 +125,9 @@ namespace RPGMaker.Codebase.Addon
             if (TDDManagerCommon.Script == null) { return; }
             // The sound number becomes a two-digit file name, so 7 loads "FootStep/07.ogg" under
             // ResourcesDirectory.
-            string temp = FootStepName.ToString("D2");
+            string fileName = FootStepName.ToString("D2");
             // パス取得
-            TDDManagerCommon.Script.AudioClipFootStep = AssetDatabaseWrapper.LoadAssetAtPath<AudioClip>(TDDManagerCommon.ResourcesDirectory + "FootStep/" + temp + ".ogg");
+            TDDManagerCommon.Script.AudioClipFootStep = AssetDatabaseWrapper.LoadAssetAtPath<AudioClip>(TDDManagerCommon.ResourcesDirectory + "FootStep/" + fileName + ".ogg");
         }
         
         /// <summary>
@@ -297,111 +297,111 @@ namespace RPGMaker.Codebase.Addon
         /// </summary>
         public void ChangeObjectDisplay(int objectName)
         {
-            string temp;
+            string memo;
             // The cases 1 to 31 map to the names behind the minimap chip keys. 6 to 31 are EventA
             // to EventZ, that is letter (n - 6). Any other value gives "None".
             switch (objectName)
             {
                 case 1:
-                    temp = "Wall";
+                    memo = "Wall";
                     break;
                 case 2:
-                    temp = "Door";
+                    memo = "Door";
                     break;
                 case 3:
-                    temp = "DownStairs";
+                    memo = "DownStairs";
                     break;
                 case 4:
-                    temp = "UpStairs";
+                    memo = "UpStairs";
                     break;
                 case 5:
-                    temp = "Dark";
+                    memo = "Dark";
                     break;
                 case 6:
-                    temp = "EventA";
+                    memo = "EventA";
                     break;
                 case 7:
-                    temp = "EventB";
+                    memo = "EventB";
                     break;
                 case 8:
-                    temp = "EventC";
+                    memo = "EventC";
                     break;
                 case 9:
-                    temp = "EventD";
+                    memo = "EventD";
                     break;
                 case 10:
-                    temp = "EventE";
+                    memo = "EventE";
                     break;
                 case 11:
-                    temp = "EventF";
+                    memo = "EventF";
                     break;
                 case 12:
-                    temp = "EventG";
+                    memo = "EventG";
                     break;
                 case 13:
-                    temp = "EventH";
+                    memo = "EventH";
                     break;
                 case 14:
-                    temp = "EventI";
+                    memo = "EventI";
                     break;
                 case 15:
-                    temp = "EventJ";
+                    memo = "EventJ";
                     break;
                 case 16:
-                    temp = "EventK";
+                    memo = "EventK";
                     break;
                 case 17:
-                    temp = "EventL";
+                    memo = "EventL";
                     break;
                 case 18:
-                    temp = "EventM";
+                    memo = "EventM";
                     break;
                 case 19:
-                    temp = "EventN";
+                    memo = "EventN";
                     break;
                 case 20:
-                    temp = "EventO";
+                    memo = "EventO";
                     break;
                 case 21:
-                    temp = "EventP";
+                    memo = "EventP";
                     break;
                 case 22:
-                    temp = "EventQ";
+                    memo = "EventQ";
                     break;
                 case 23:
-                    temp = "EventR";
+                    memo = "EventR";
                     break;
                 case 24:
-                    temp = "EventS";
+                    memo = "EventS";
                     break;
                 case 25:
-                    temp = "EventT";
+                    memo = "EventT";
                     break;
                 case 26:
-                    temp = "EventU";
+                    memo = "EventU";
                     break;
                 case 27:
-                    temp = "EventV";
+                    memo = "EventV";
                     break;
                 case 28:
-                    temp = "EventW";
+                    memo = "EventW";
                     break;
                 case 29:
-                    temp = "EventX";
+                    memo = "EventX";
                     break;
                 case 30:
-                    temp = "EventY";
+                    memo = "EventY";
                     break;
                 case 31:
-                    temp = "EventZ";
+                    memo = "EventZ";
                     break;
                 default:
-                    temp = "None";
+                    memo = "None";
                     break;
             }
             // The memo is stored against the event that is running now, as AddonManager reports
             // it.
-            TDDManagerCommon.Script.SetMapEventMemo(RPGMaker.Codebase.Runtime.Addon.AddonManager.Instance.GetCurrentEventId(), temp);
+            TDDManagerCommon.Script.SetMapEventMemo(RPGMaker.Codebase.Runtime.Addon.AddonManager.Instance.GetCurrentEventId(), memo);
         }
 
         /// <summary>

@@ -1268,7 +1268,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             var events = MapEventExecutionController.Instance.GetEvents();
             foreach (var mapEvent in events)
             {
-                var dtt = DungeonTileEnum.None;
+                var dungeonTile = DungeonTileEnum.None;
                 // 配列に入る範囲のデータの場合のみ処理対象
                 if (mapEvent.x_now >= 0 && mapEvent.x_now < dungeonWidth && -mapEvent.y_now >= 0 && -mapEvent.y_now < dungeonHeight)
                 {
@@ -1279,12 +1279,12 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                         var memo = GetMapEventMemo(mapEvent);
                         if (dicDungeonTileName.ContainsKey(memo))
                         {
-                            dtt = dicDungeonTileName[memo];
+                            dungeonTile = dicDungeonTileName[memo];
                         }
                     }
 
                     // データが更新されている場合は処理
-                    if (dtt != eventArray[-mapEvent.y_now][mapEvent.x_now])
+                    if (dungeonTile != eventArray[-mapEvent.y_now][mapEvent.x_now])
                     {
                         result = true;
                         break;
@@ -1525,14 +1525,14 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             MiniMap.pivot = new Vector2(miniMapPivotX, miniMapPivotY);
             MiniMap.anchoredPosition3D = new Vector3(miniMapPostionX, miniMapPostionY, 0);
 
-            bool tempBool = true;
+            bool isActive = true;
             // Shown only when the feature, the display option and the 3D switch are all on.
             if ((isFunctinMiniMap == false) || (isDisplayMiniMap == false) || (isEnable == false))
             {
-                tempBool = false;
+                isActive = false;
             }
 
-            MiniMap.gameObject.SetActive(tempBool);
+            MiniMap.gameObject.SetActive(isActive);
 
             if (MiniMapArrow == null)
             {
@@ -1840,10 +1840,10 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         private void SetControlSetting()
         {
             // メニュー操作から有効/無効の状態を合わせる 情報保存地点を読み込んで変更
-            var getDelay = GetCurrentDisplayInfo();
+            var displayInfo = GetCurrentDisplayInfo();
             // The stored switch applies only when the camera object's active state disagrees with
             // it.
-            if (getDelay == 1)
+            if (displayInfo == 1)
             {
                 if (DungeonCamaraObject.activeSelf == false)
                 {
@@ -1851,7 +1851,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                     DungeonCamaraObject.SetActive(true);
                 }
             }
-            else if (getDelay == 2)
+            else if (displayInfo == 2)
             {
                 if (DungeonCamaraObject.activeSelf == true)
                 {
@@ -3239,10 +3239,10 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
         /// BattleDirector.csから引用
         /// </summary>
         private static RuntimeActorDataModel StateBegin(
-            RuntimeActorDataModel actorData, int num, StateDataModel stateData)
+            RuntimeActorDataModel actorData, int stateIndex, StateDataModel stateData)
         {
             // The step is counted even when stateOn is 0.
-            actorData.states[num].walkingCount++;
+            actorData.states[stateIndex].walkingCount++;
             if (stateData.stateOn == 0)
             {
                 return actorData;
@@ -3252,7 +3252,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             {
                 // Frequency 3 fires on steps 3, 6 and 9. A frequency of 0 or 1 fires every step.
                 if ((stateData.occurrenceFrequencyStep <= 1) ||
-                    (actorData.states[num].walkingCount % stateData.occurrenceFrequencyStep == 0))
+                    (actorData.states[stateIndex].walkingCount % stateData.occurrenceFrequencyStep == 0))
                 {
                     for (var i = 0; i < stateData.traits.Count; i++)
                     {
@@ -3315,17 +3315,17 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                                         // 値が減少する場合は画面演出を実行
                                         if (stateData.traits[i].value < 0)
                                         {
-                                            var start = new EventCommandChainLauncher();
+                                            var launcher = new EventCommandChainLauncher();
                                             const int code = 224;
                                             var commandColor = new List<string> { "255", "0", "0", "255", "255", "0" };
                                             var commandData = new EventDataModel.EventCommand(code, commandColor, new List<EventDataModel.EventCommandMoveRoute>(), 0);
-                                            var chapterWindow = new EventDataModel("", 0, 0, new List<EventDataModel.EventCommand>
+                                            var effectEvent = new EventDataModel("", 0, 0, new List<EventDataModel.EventCommand>
                                             {
                                                 commandData,
                                             });
-                                            start.LaunchCommandChain(
+                                            launcher.LaunchCommandChain(
                                                 new EventMapDataModel(),
-                                                chapterWindow);
+                                                effectEvent);
                                         }
 
                                         break;
@@ -3342,9 +3342,9 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             if (stateData.removeByWalking == 1)
             {
                 // The state is removed once its step count reaches stepsToRemove.
-                if (stateData.stepsToRemove <= actorData.states[num].walkingCount)
+                if (stateData.stepsToRemove <= actorData.states[stateIndex].walkingCount)
                 {
-                    actorData.states.RemoveAt(num);
+                    actorData.states.RemoveAt(stateIndex);
                 }
             }
 
@@ -3361,13 +3361,13 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             {
                 MapManager.encountManager.MakeCount();
 
-                var map = MapManager.encountManager.GetEncounterDataModel(false);
-                if (map == null)
+                var encounter = MapManager.encountManager.GetEncounterDataModel(false);
+                if (encounter == null)
                 {
                     return;
                 }
 
-                if (map.enemyList.Count <= 0 && map.troopList.Count <= 0)
+                if (encounter.enemyList.Count <= 0 && encounter.troopList.Count <= 0)
                 {
                     return;
                 }
@@ -3397,7 +3397,7 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
                 {
                     return;
                 }
-                MapManager.StartBattle(map);
+                MapManager.StartBattle(encounter);
             }
         }
 
