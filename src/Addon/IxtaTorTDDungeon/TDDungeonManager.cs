@@ -743,14 +743,14 @@ namespace RPGMaker.Codebase.Addon.IxtaTorTDDungeon
             try
 
             {
-                var mainCameraObj = Camera.main.gameObject.transform.parent;
+                var mainCameraParent = Camera.main.gameObject.transform.parent;
                 // The dungeon camera follows the parent of the main camera, with one map tile
                 // equal to dungeonBaseObjectSize units. Z stays on the dungeon plane plus the eye
                 // offset. With size 1, X and Y offsets 0, and the 2D camera at (5, -3), the
                 // dungeon camera sits at (5, -3, 1000.2).
                 DungeonCamaraObject.transform.position = new Vector3(
-                    (dungeonBasePostionX + dungeonCameraBasePostionX) + ((mainCameraObj.position.x) * dungeonBaseObjectSize),
-                    (dungeonBasePostionY + dungeonCameraBasePostionY) + ((mainCameraObj.position.y) * dungeonBaseObjectSize),
+                    (dungeonBasePostionX + dungeonCameraBasePostionX) + ((mainCameraParent.position.x) * dungeonBaseObjectSize),
+                    (dungeonBasePostionY + dungeonCameraBasePostionY) + ((mainCameraParent.position.y) * dungeonBaseObjectSize),
                     dungeonBasePostionZ + dungeonCameraBasePostionZ);
                 // Base camera angle for each facing: Left 0, Down 90, Right 180, Up 270. During a
                 // turn, a signed share of 90 or 180 is added toward the target.
